@@ -1,0 +1,208 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Firebase;
+using Firebase.Auth;
+using Firebase.Unity.Editor;
+using Firebase.Database;
+using UnityEngine.SceneManagement;
+using System;
+
+public class SavedInspections : MonoBehaviour
+{
+
+    public Dropdown savedInspectionsDD;
+    private QuestionsData qData;
+    protected FirebaseAuth auth;
+    private FirebaseUser user;
+    public static bool savedInsideGreen = false;
+    public static bool savedOutsideGreen = false;
+    public static bool savedEngineGreen = false;
+    public static bool savedLubeGreen = false;
+    public static bool savedRoadGreen = false;
+    public static bool savedUnderGreen = false;
+
+    private List<String> buses = new List<String>();
+    public Dictionary<string,string> dictBuses = new Dictionary<string, string>();
+    Firebase.DependencyStatus dependencyStatus = Firebase.DependencyStatus.UnavailableOther;
+
+    void Start()
+    {
+        if (qData == null){
+            qData = new QuestionsData();
+        }
+        dependencyStatus = Firebase.FirebaseApp.CheckDependencies();
+        if (dependencyStatus != Firebase.DependencyStatus.Available)
+        {
+            Firebase.FirebaseApp.FixDependenciesAsync().ContinueWith(task =>
+            {
+                dependencyStatus = Firebase.FirebaseApp.CheckDependencies();
+                if (dependencyStatus == Firebase.DependencyStatus.Available)
+                {
+                    InitializeFirebase();
+                }
+                else
+                {
+                    Debug.LogError(
+                      "Could not resolve all Firebase dependencies: " + dependencyStatus);
+                }
+            });
+        }
+        else
+        {
+            InitializeFirebase();
+        }
+
+    }
+
+    void InitializeFirebase()
+    {
+
+        FirebaseApp app = FirebaseApp.DefaultInstance;
+
+        FirebaseEditorExtensions.SetEditorDatabaseUrl(app, "https://records-one.example/");
+        if (app.Options.DatabaseUrl != null)
+        {
+            FirebaseEditorExtensions.SetEditorDatabaseUrl(app, app.Options.DatabaseUrl);
+        }
+       
+        DatabaseReference reference =
+          FirebaseDatabase.DefaultInstance.GetReference("Inspectors/Inspector/" + MainHandler.clientID);
+
+        reference.ChildAdded += HandleChildAdded;
+
+    }
+
+    void HandleChildAdded(object sender, ChildChangedEventArgs args)
+    {
+        if (args.DatabaseError != null)
+        {
+            Debug.LogError(args.DatabaseError.Message);
+            return;
+        }
+        if (args.Snapshot != null && args.Snapshot.ChildrenCount > 0)
+        {
+            foreach (var childSnapshot in args.Snapshot.Children)
+            {
+                if (childSnapshot.Key.ToString() != "county" && childSnapshot.Key.ToString() != "state" && childSnapshot.Key.ToString() != "email" && childSnapshot.Key.ToString() != "firstName" && childSnapshot.Key.ToString() != "lastName" && childSnapshot.Key.ToString() != "inspectorNumber")
+                {
+                    bool datafound = childSnapshot.Child("0/Signature").Exists;
+                    if (datafound == false)
+                    {
+                        buses.Add("Bus No. " + childSnapshot.Child("0/BusNo").Value.ToString());
+                        dictBuses.Add(childSnapshot.Key.ToString(), childSnapshot.Child("0/BusNo").Value.ToString());
+
+                    }
+                }
+            }
+
+        }
+        savedInspectionsDD.ClearOptions();
+        savedInspectionsDD.AddOptions(buses);
+    }
+
+    public void LoadBusDataAndGo()
+    {
+        string busKey = String.Empty;
+        SavedInspections.savedOutsideGreen = false;
+        SavedInspections.savedInsideGreen = false;
+        SavedInspections.savedEngineGreen = false;
+        SavedInspections.savedLubeGreen = false;
+        SavedInspections.savedRoadGreen = false;
+        SavedInspections.savedUnderGreen = false;
+
+        int index = savedInspectionsDD.value;
+        string truncBusNo = savedInspectionsDD.options[index].text;
+        foreach (KeyValuePair<string, string> entry in dictBuses)
+        {
+            string busNo = truncBusNo.Substring(8, truncBusNo.Length - 8);
+            if (entry.Value == busNo)
+            {
+                busKey = entry.Key;
+            }
+        }
+        
+        MainHandler.inspectionData.Clear();
+        DatabaseReference reference =
+         FirebaseDatabase.DefaultInstance.GetReference("Inspectors/Inspector/" + MainHandler.clientID + "/Inspections/" + busKey);
+        reference.ChildAdded += handleBusInfo;
+        MainHandler.savedKey = busKey;
+    }
+
+  
+
+    void handleBusInfo(object sender, ChildChangedEventArgs args)
+    {
+
+        if (args.DatabaseError != null)
+        {
+            Debug.LogError(args.DatabaseError.Message);
+            return;
+        }
+        if (args.Snapshot != null && args.Snapshot.ChildrenCount > 0)
+        {
+            foreach (var childSnapshot in args.Snapshot.Children)
+            {
+                MainHandler.inspectionData.Add(childSnapshot.Key.ToString(), childSnapshot.Child("/").Value.ToString());
+
+                string headingKey = childSnapshot.Key.ToString();
+                string questionKey = childSnapshot.Key.ToString();
+                string response = childSnapshot.Child("/").Value.ToString();
+                if (headingKey.Contains("A_Inside_Bus 21") == true)
+                {
+                    savedInsideGreen = true;
+                }
+                if (headingKey.Contains("B_OutSide_Bus 5") == true)
+                {
+                    savedOutsideGreen = true;
+                }
+                if (headingKey.Contains("C_Engine_Comparment 8") == true)
+                {
+                    savedEngineGreen = true;
+                }
+                if (headingKey.Contains("D_Underneath_Bus 13") == true)
+                {
+                    savedUnderGreen = true;
+                }
+                if (headingKey.Contains("E_Lub_Maintenance 11") == true)
+                {
+                    savedLubeGreen = true;
+                }
+                if (headingKey.Contains("F_Road_Test 3") == true)
+                {
+                    savedRoadGreen = true;
+                }
+                if (childSnapshot.Key.Contains("Items") == true)
+                {
+                    if (response.Contains(","))
+                    {
+                        string[] individualItemChildren = response.Split(',');
+                        foreach (var item in individualItemChildren)
+                        {
+                            qData.saveIndividualItem(headingKey.Substring(0, headingKey.IndexOf(" ")), questionKey.Substring(headingKey.IndexOf(" ") + 1, 2).Trim(), item.ToString().Trim());
+                        }
+                    }
+                    else
+                    {
+                        qData.saveIndividualItem(headingKey.Substring(0, headingKey.IndexOf(" ")), questionKey.Substring(headingKey.IndexOf(" ") + 1, 2).Trim(), response);
+                    }
+
+                }
+            }
+
+        }
+        MainHandler.savedInspection = true;
+        SceneManager.LoadScene("BusAR-4-BusInspection", LoadSceneMode.Single);
+    }
+
+    public void DebugLog(String s)
+    {
+        Debug.Log(s);
+    }
+
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+}
