@@ -23,9 +23,12 @@ set SignInHandler.Password inspect123
 press SignInHandler.Signin
 ";
 
-    public const string NewBus = SignIn + @"
+    public const string OpenInspection = @"
 press NavigationHandler.GetSceneByLoggedIn
 wait 0.1
+";
+
+    public const string BusDetails = @"
 set MainHandler.BusNumber 42
 set MainHandler.Mileage 1000
 set MainHandler.RONumber 7
@@ -38,6 +41,8 @@ set MainHandler.TagNumber ABC123
 set MainHandler.InspectorNameInput Jane Doe
 press MainHandler.SelectBus
 ";
+
+    public const string NewBus = SignIn + OpenInspection + BusDetails;
 
     /// <summary>Runs the actions; returns what each "show" printed, in order.</summary>
     public string Run(string actions)
