@@ -78,6 +78,7 @@ press MainHandler.SelectBus
 
     public JsonObject Inspections()
     {
+        if (!File.Exists(Path.Combine(DataFolder, "database.json"))) return new JsonObject();
         JsonNode db = JsonNode.Parse(File.ReadAllText(Path.Combine(DataFolder, "database.json")));
         return db["Inspectors"]["Inspector"]["insp1"]["Inspections"]?.AsObject() ?? new JsonObject();
     }

@@ -13,6 +13,8 @@ public class MainMenuHandler: MonoBehaviour
 	{
 		//Clear inspection dictionary for new inspection
 		MainHandler.inspectionData.Clear();
+		MainHandler.savedInspection = false;
+		QuestionsData.individualItemsQD.Clear();
 	}
 
 	void Update ()
