@@ -374,6 +374,15 @@ public class MainHandler : Singleton<MainHandler>
     {
     }
 
+    void OnDestroy()
+    {
+        CameraShotEventListener.onImageSaved -= OnImageSaved;
+        CameraShotEventListener.onImageLoad -= OnImageLoad;
+        CameraShotEventListener.onVideoSaved -= OnVideoSaved;
+        CameraShotEventListener.onError -= OnError;
+        CameraShotEventListener.onCancel -= OnCancel;
+    }
+
     public void LoadScene(string scene)
     {
         SceneManager.LoadScene(scene);
