@@ -52,6 +52,7 @@ namespace BusAR.Host
                 if (f.GetValue(script) != null) continue;
                 if (f.FieldType == typeof(GameObject))
                     f.SetValue(script, new GameObject(f.Name));
+                // The app's own scripts (no namespace) are wired by hand.
                 else if (typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType.Namespace != null)
                     f.SetValue(script, new GameObject(f.Name).AddComponent(f.FieldType));
             }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace CameraShot
 {
-    public enum ImageOrientation { UP, DOWN, LEFT, RIGHT }
+    public enum ImageOrientation { UP }
 
     public static class AndroidCameraShot
     {

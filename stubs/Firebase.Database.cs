@@ -183,17 +183,16 @@ namespace Firebase.Database
     {
         internal bool success;
         public static TransactionResult Success(MutableData data) { return new TransactionResult { success = true }; }
-        public static TransactionResult Abort() { return new TransactionResult(); }
     }
 
     public class DatabaseError
     {
-        public string Message { get; internal set; }
+        public string Message { get; }
     }
 
     public class ChildChangedEventArgs : EventArgs
     {
         public DataSnapshot Snapshot { get; internal set; }
-        public DatabaseError DatabaseError { get; internal set; }
+        public DatabaseError DatabaseError { get; }
     }
 }

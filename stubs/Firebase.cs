@@ -20,7 +20,7 @@ namespace Firebase
 
     public class AppOptions
     {
-        public string DatabaseUrl { get; internal set; }
+        public string DatabaseUrl { get; }
     }
 
     public class FirebaseApp
@@ -60,7 +60,7 @@ namespace Firebase.Unity.Editor
 
 namespace Firebase.Auth
 {
-    public enum AuthError { None, Failure, WrongPassword, UserNotFound }
+    public enum AuthError { WrongPassword = 1, UserNotFound }
 
     public interface IUserInfo
     {

@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace TMPro
 {
-    public enum TMP_VertexDataUpdateFlags { None = 0, All = 255 }
+    public enum TMP_VertexDataUpdateFlags { All = 255 }
 
     public struct TMP_CharacterInfo
     {

@@ -90,13 +90,10 @@ namespace UnityEngine
         public static void print(object message) { Debug.Log(message); }
     }
 
+    /// <summary>Nothing is drawn, so a rotation changes nothing.</summary>
     public class Transform : Component
     {
-        public Vector3 eulerAngles;
-        public void Rotate(Vector3 axis, float angle)
-        {
-            eulerAngles = new Vector3(eulerAngles.x + axis.x * angle, eulerAngles.y + axis.y * angle, eulerAngles.z + axis.z * angle);
-        }
+        public void Rotate(Vector3 axis, float angle) { }
     }
 
     public class Canvas : Behaviour { public int sortingOrder; }
