@@ -230,12 +230,12 @@ show SavedInspections.savedInspectionsDD
 press SavedInspections.LoadBusDataAndGo
 wait 0.1
 show MainHandler.BusNumber
+show MainHandler.InspectorNameInput
 press MainHandler.LoadSubMenu RoadTest
 show MainHandler.tgNR
 show MainHandler.Comments
 show MainHandler.Question_TMP_text
 set MainHandler.Mileage 2000
-set MainHandler.InspectorNameInput Jane Doe
 press MainHandler.SelectBus
 show MainHandler.RoadButt
 show MainHandler.InsideButt
@@ -243,12 +243,13 @@ swipe left
 press MainHandler.Next
 ");
         Assert.Equal("[Bus No. 42] value 0", app.Shown[0]);
-        Assert.Equal(new[] { "42", "on", "weak" }, app.Shown.Skip(1).Take(3));
-        Assert.StartsWith("Brake Performance - [Park Brake], Stopping", app.Shown[4]);
-        Assert.Equal(new[] { "RGBA(0.300, 0.700, 0.000, 1.000)", "RGBA(1.000, 1.000, 1.000, 1.000)" }, app.Shown.Skip(5));
+        Assert.Equal(new[] { "42", "Jane Doe", "on", "weak" }, app.Shown.Skip(1).Take(4));
+        Assert.StartsWith("Brake Performance - [Park Brake], Stopping", app.Shown[5]);
+        Assert.Equal(new[] { "RGBA(0.300, 0.700, 0.000, 1.000)", "RGBA(1.000, 1.000, 1.000, 1.000)" }, app.Shown.Skip(6));
         Assert.Equal(2, app.Inspections().Count);
         JsonNode record = app.Inspections().Single(i => i.Key != "-signed").Value["0"];
         Assert.Equal("2000", (string)record["Mileage"]);
+        Assert.Equal("Jane Doe", (string)record["inspectorName"]);
         Assert.Equal("Park Brake", (string)record["F_Road_Test 1 Items"]);
         Assert.NotNull(record["F_Road_Test 1 Content"]);
     }

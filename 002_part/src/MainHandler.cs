@@ -174,6 +174,8 @@ public class MainHandler : Singleton<MainHandler>
                     ShopLocation.text = dic.Value.ToString();
                 else if (dic.Key == "TagNo")
                     TagNumber.text = dic.Value.ToString();
+                else if (dic.Key == "inspectorName")
+                    InspectorNameInput.text = dic.Value.ToString();
                 else if (dic.Key == "lf_pressure")
                     LF_Pressure.text = dic.Value.ToString();
                 else if (dic.Key == "lf_tread")
