@@ -74,8 +74,9 @@ show MainHandler.tgOS
 show MainHandler.Comments
 ");
         Assert.Equal(new[] { "1.", "1.", "2.", "off", "", "1.", "on", "loose belt" }, app.Shown);
-        Assert.Equal("O", (string)Only(app)["C_Engine_Comparment 1"]);
-        Assert.Equal("loose belt", (string)Only(app)["C_Engine_Comparment 1 Comments"]);
+        JsonNode record = Only(app);
+        Assert.Equal("O", (string)record["C_Engine_Comparment 1"]);
+        Assert.Equal("loose belt", (string)record["C_Engine_Comparment 1 Comments"]);
     }
 
     [Fact]
@@ -156,8 +157,9 @@ show MainHandler.Question_TMP_text
         Assert.StartsWith(red, app.Shown[2]);
         Assert.StartsWith(one, app.Shown[3]);
         Assert.StartsWith(one, app.Shown[4]);
-        Assert.Equal("Fire Ext.", (string)Only(app)["A_Inside_Bus 1 Items"]);
-        Assert.Equal("Fire Ext.: Cracked, Loose", (string)Only(app)["A_Inside_Bus 1: Item Problems"]);
+        JsonNode record = Only(app);
+        Assert.Equal("Fire Ext.", (string)record["A_Inside_Bus 1 Items"]);
+        Assert.Equal("Fire Ext.: Cracked, Loose", (string)record["A_Inside_Bus 1: Item Problems"]);
     }
 
     [Fact]
@@ -246,8 +248,9 @@ press MainHandler.Next
         Assert.Equal(new[] { "42", "Jane Doe", "on", "weak" }, app.Shown.Skip(1).Take(4));
         Assert.StartsWith("Brake Performance - [Park Brake], Stopping", app.Shown[5]);
         Assert.Equal(new[] { "RGBA(0.300, 0.700, 0.000, 1.000)", "RGBA(1.000, 1.000, 1.000, 1.000)" }, app.Shown.Skip(6));
-        Assert.Equal(2, app.Inspections().Count);
-        JsonNode record = app.Inspections().Single(i => i.Key != "-signed").Value["0"];
+        JsonObject inspections = app.Inspections();
+        Assert.Equal(2, inspections.Count);
+        JsonNode record = inspections.Single(i => i.Key != "-signed").Value["0"];
         Assert.Equal("2000", (string)record["Mileage"]);
         Assert.Equal("Jane Doe", (string)record["inspectorName"]);
         Assert.Equal("Park Brake", (string)record["F_Road_Test 1 Items"]);
