@@ -94,7 +94,7 @@ press MainHandler.Next
 show MainHandler.onePhotoPopUp
 show MainHandler.questionNumber
 show MainHandler.DoneCanvas
-wait 3.5
+wait 2.5
 show MainHandler.onePhotoPopUp
 wait 0.5
 show MainHandler.onePhotoPopUp

@@ -117,7 +117,9 @@ press MainMenu.LoadSubMenu Engine
 show MainMenu.SafetyDevices
 press MainMenu.LoadSubMenu SafetyDevices
 show MainMenu.SafetyDevices
+press MainMenu.LoadSubMenu Lights
+show MainMenu.SafetyDevices
 ");
-        Assert.Equal(new[] { "inactive", "inactive", "active", "active", "sortingOrder 1", "sortingOrder -1", "sortingOrder 1" }, app.Shown);
+        Assert.Equal(new[] { "inactive", "inactive", "active", "active", "sortingOrder 1", "sortingOrder -1", "sortingOrder 1", "sortingOrder -1" }, app.Shown);
     }
 }

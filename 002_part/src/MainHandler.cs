@@ -479,8 +479,7 @@ public class MainHandler : Singleton<MainHandler>
     private IEnumerator Waitfor3Sec()
     {
         print(Time.time);
-        // The popup stays for 4 seconds, whatever the method name says.
-        yield return new WaitForSeconds(4);
+        yield return new WaitForSeconds(3);
         print(Time.time);
         onePhotoPopUp.SetActive(false);
     }

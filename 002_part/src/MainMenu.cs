@@ -63,8 +63,8 @@ public class MainMenu : MonoBehaviour
 	}	
 	
 	/// <summary>
-	/// Raises the safety-devices canvas for its own item and lowers it for the others; "Lights" and
-	/// unknown names leave the sorting order as it is.
+	/// Raises the safety-devices canvas for its own item and lowers it for the others; unknown
+	/// names leave the sorting order as it is.
 	/// </summary>
 	public void LoadSubMenu(string itemSelected){
 			switch(itemSelected) 
@@ -79,6 +79,7 @@ public class MainMenu : MonoBehaviour
 							SafetyDevices.sortingOrder = -1;
 							break;
 					case "Lights": 
+							SafetyDevices.sortingOrder = -1;
 							break;									
 					case "Brakes": 
 							SafetyDevices.sortingOrder = -1;
