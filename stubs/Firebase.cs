@@ -1,6 +1,7 @@
-// Stand-in for the Firebase app and sign-in (Firebase, Firebase.Unity.Editor, Firebase.Auth):
-// dependencies are always available, every database URL reaches the one local database, and
-// accounts come from accounts.json beside the program (e-mail and password).
+// Stand-in for the Firebase app and sign-in (Firebase, Firebase.Unity.Editor, Firebase.Auth,
+// Firebase.Extensions): dependencies are always available, every database URL reaches the one local
+// database, accounts come from accounts.json beside the program (e-mail and password), and
+// ContinueWithOnMainThread runs its continuation on the frame loop's thread.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,6 +56,22 @@ namespace Firebase.Unity.Editor
     {
         /// <summary>Every URL names the same local database.</summary>
         public static void SetEditorDatabaseUrl(this FirebaseApp app, string url) { }
+    }
+}
+
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        public static Task ContinueWithOnMainThread(this Task task, Action<Task> continuation)
+        {
+            return task.ContinueWith(continuation, UnityEngine.Engine.scheduler);
+        }
+
+        public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+        {
+            return task.ContinueWith(continuation, UnityEngine.Engine.scheduler);
+        }
     }
 }
 

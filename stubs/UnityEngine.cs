@@ -230,7 +230,7 @@ namespace UnityEngine
         public const float FrameTime = 1f / 30f;
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly MainThreadScheduler scheduler = new MainThreadScheduler();
+        internal static readonly MainThreadScheduler scheduler = new MainThreadScheduler();
         static List<MonoBehaviour> toAwaken;
 
         internal static void Report(Exception e)

@@ -13,6 +13,14 @@ public class InspectionTests
         return app.Inspections().Single().Value["0"];
     }
 
+    static void Seed(AppHost app, JsonObject inspections)
+    {
+        JsonNode db = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "database-seed.json")));
+        db["Inspectors"]["Inspector"]["insp1"]["Inspections"] = inspections;
+        Directory.CreateDirectory(app.DataFolder);
+        File.WriteAllText(Path.Combine(app.DataFolder, "database.json"), db.ToJsonString());
+    }
+
     [Fact]
     public void Select_bus_shows_the_errors_of_empty_fields_then_stores_a_new_record()
     {
@@ -183,8 +191,8 @@ show MainHandler.InfoBar
         Assert.Equal(new[] { "sortingOrder 1", "sortingOrder -1", "sortingOrder -1", "sortingOrder 1", "active", "inactive", "inactive", "active" }, app.Shown);
     }
 
-    [Fact]
-    public void Submit_waits_for_every_category_and_tire_then_writes_signature_and_tires()
+    /// <summary>A new bus with every tire and category answered, then submitted with that signature.</summary>
+    static string Submission(string signaturePath)
     {
         var (buttons, counts) = (new[] { "Inside", "Outside", "Engine", "Underneath", "Lub", "RoadTest" }, new[] { 21, 5, 8, 13, 11, 3 });
         StringBuilder actions = new StringBuilder(AppHost.NewBus + "press MainHandler.LoadSubMenu Tires\nshow MainHandler.TiresCanvas\n");
@@ -197,9 +205,15 @@ show MainHandler.InfoBar
             if (c == 4) actions.Append("press MainHandler.SubmitToConfirm\nshow MainHandler.ConfirmationCanvas\nshow MainHandler.SubmitButton\n");
         }
         actions.Append("show MainHandler.SubmitButton\npress MainHandler.SubmitToConfirm\nshow MainHandler.ConfirmationCanvas\n");
-        actions.Append("set MainHandler.signaturePath " + Path.Combine(AppContext.BaseDirectory, "images", "Upload.png") + "\npress MainHandler.SubmitBustoDatabase\nwait 0.1\n");
+        actions.Append("set MainHandler.signaturePath " + signaturePath + "\npress MainHandler.SubmitBustoDatabase\nwait 0.1\n");
+        return actions.ToString();
+    }
+
+    [Fact]
+    public void Submit_waits_for_every_category_and_tire_then_writes_signature_and_tires()
+    {
         AppHost app = new AppHost();
-        app.Run(actions.ToString());
+        app.Run(Submission(Path.Combine(AppContext.BaseDirectory, "images", "Upload.png")));
         Assert.Equal(new[] { "sortingOrder 1", "sortingOrder -1", "RGBA(1.000, 1.000, 1.000, 1.000)", "RGBA(0.000, 255.000, 0.000, 1.000)", "sortingOrder 1" }, app.Shown);
         JsonNode record = Only(app);
         Assert.True(File.Exists(new Uri((string)record["Signature"]).LocalPath));
@@ -208,13 +222,20 @@ show MainHandler.InfoBar
     }
 
     [Fact]
+    public void A_signature_that_fails_to_upload_still_lets_the_tires_be_written()
+    {
+        AppHost app = new AppHost();
+        app.Run(Submission(Path.Combine(app.DataFolder, "no-signature.png")));
+        JsonNode record = Only(app);
+        Assert.Null(record["Signature"]);
+        Assert.Equal("6", (string)record["lro_tread"]);
+    }
+
+    [Fact]
     public void A_saved_inspection_is_listed_resumed_and_updated_in_place()
     {
         AppHost app = new AppHost();
-        JsonNode db = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "database-seed.json")));
-        db["Inspectors"]["Inspector"]["insp1"]["Inspections"] = new JsonObject { ["-signed"] = new JsonObject { ["0"] = new JsonObject { ["BusNo"] = "9", ["Signature"] = "file:///signature.jpg" } } };
-        Directory.CreateDirectory(app.DataFolder);
-        File.WriteAllText(Path.Combine(app.DataFolder, "database.json"), db.ToJsonString());
+        Seed(app, new JsonObject { ["-signed"] = new JsonObject { ["0"] = new JsonObject { ["BusNo"] = "9", ["Signature"] = "file:///signature.jpg" } } });
         app.Run(AppHost.NewBus + @"
 press MainHandler.LoadSubMenu RoadTest
 tap 24
@@ -255,5 +276,21 @@ press MainHandler.Next
         Assert.Equal("Jane Doe", (string)record["inspectorName"]);
         Assert.Equal("Park Brake", (string)record["F_Road_Test 1 Items"]);
         Assert.NotNull(record["F_Road_Test 1 Content"]);
+    }
+
+    [Fact]
+    public void A_saved_inspection_is_resumed_from_its_record_alone()
+    {
+        AppHost app = new AppHost();
+        Seed(app, new JsonObject { ["-two"] = new JsonObject { ["0"] = new JsonObject { ["BusNo"] = "9", ["Mileage"] = "100" }, ["1"] = new JsonObject { ["RONumber"] = "55" } } });
+        app.Run(AppHost.SignIn + @"
+press NavigationHandler.GetSceneByLoggedIn2
+wait 0.1
+press SavedInspections.LoadBusDataAndGo
+wait 0.1
+show MainHandler.Mileage
+show MainHandler.RONumber
+");
+        Assert.Equal(new[] { "100", "" }, app.Shown);
     }
 }

@@ -1,5 +1,6 @@
 using Firebase;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Storage;
 using Firebase.Unity.Editor;
 using System;
@@ -258,6 +259,7 @@ public class MainHandler : Singleton<MainHandler>
         if (task.IsFaulted)
         {
             DebugLog(task.Exception.ToString());
+            sigCompleted = true;
             throw task.Exception;
         }
         // UploadSignature uses the caller's file name as given; the signature URL replaces any
@@ -836,9 +838,7 @@ public class MainHandler : Singleton<MainHandler>
                 string temp = pushRef.Key;
                 saveKey = temp;
                 DebugLog("Running Transaction...");
-                // The ContinueWith callback runs off the Unity main thread. It sets result.text
-                // from there, which Unity UI does not support.
-                pushRef.RunTransaction(AddInspectionTransaction).ContinueWith(task =>
+                pushRef.RunTransaction(AddInspectionTransaction).ContinueWithOnMainThread(task =>
                 {
                     if (task.Exception != null)
                     {
@@ -1073,8 +1073,8 @@ public class MainHandler : Singleton<MainHandler>
     IEnumerator ContinueWithSubmission()
     {
         // Waits until UploadSignature has set sigCompleted after storing the signature URL in
-        // inspectionData. If that upload faults, the coroutine throws before setting the flag, so
-        // this wait never ends and the tire readings are never written.
+        // inspectionData. If that upload faults, the flag is set too, so the tire readings are
+        // still written, without a signature.
         yield return new WaitWhile(() => !sigCompleted);
         if (!savedInspection)
         {

@@ -8,6 +8,7 @@ using Firebase;
 using Firebase.Auth;
 using Firebase.Storage;
 using Firebase.Database;
+using Firebase.Extensions;
 
 
 /// <summary>
@@ -76,6 +77,13 @@ public class ResetPassword : MonoBehaviour
 
         // Run once by hand so a user already signed in is picked up without waiting for an event.
         AuthStateChanged(this, null);
+    }
+
+    void OnDestroy()
+    {
+        if (auth == null) return;
+        auth.StateChanged -= AuthStateChanged;
+        auth.IdTokenChanged -= IdTokenChanged;
     }
     void AuthStateChanged(object sender, System.EventArgs eventArgs)
     {
@@ -168,19 +176,17 @@ public class ResetPassword : MonoBehaviour
         }
         else { emailVal.SetActive(false); }
 
-        if (errs == 0) { SendPasswordResetEmail(); }
+        if (errs == 0 && auth != null) { SendPasswordResetEmail(); }
     }
 
     private void SendPasswordResetEmail()
     {
-        // ContinueWith may run off the main thread, but the callback changes UI and loads a scene.
-        auth.SendPasswordResetEmailAsync(email.text).ContinueWith(authTask =>
+        string address = email.text;
+        auth.SendPasswordResetEmailAsync(address).ContinueWithOnMainThread(authTask =>
         {
             if (LogTaskCompletion(authTask, "Send Password Reset Email"))
             {
-                // This logs the InputField object, not the text, and the text was already cleared
-                // in LogTaskCompletion.
-                DebugLog("Password reset email sent to " + email);
+                DebugLog("Password reset email sent to " + address);
             }
         });
     }

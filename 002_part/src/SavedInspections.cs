@@ -24,6 +24,7 @@ public class SavedInspections : MonoBehaviour
 
     private List<String> buses = new List<String>();
     public Dictionary<string,string> dictBuses = new Dictionary<string, string>();
+    DatabaseReference reference, busReference;
     Firebase.DependencyStatus dependencyStatus = Firebase.DependencyStatus.UnavailableOther;
 
     void Start()
@@ -66,11 +67,17 @@ public class SavedInspections : MonoBehaviour
             FirebaseEditorExtensions.SetEditorDatabaseUrl(app, app.Options.DatabaseUrl);
         }
        
-        DatabaseReference reference =
+        reference =
           FirebaseDatabase.DefaultInstance.GetReference("Inspectors/Inspector/" + MainHandler.clientID);
 
         reference.ChildAdded += HandleChildAdded;
 
+    }
+
+    void OnDestroy()
+    {
+        if (reference != null) reference.ChildAdded -= HandleChildAdded;
+        if (busReference != null) busReference.ChildAdded -= handleBusInfo;
     }
 
     void HandleChildAdded(object sender, ChildChangedEventArgs args)
@@ -123,9 +130,9 @@ public class SavedInspections : MonoBehaviour
         }
         
         MainHandler.inspectionData.Clear();
-        DatabaseReference reference =
+        busReference =
          FirebaseDatabase.DefaultInstance.GetReference("Inspectors/Inspector/" + MainHandler.clientID + "/Inspections/" + busKey);
-        reference.ChildAdded += handleBusInfo;
+        busReference.ChildAdded += handleBusInfo;
         MainHandler.savedKey = busKey;
     }
 
@@ -139,6 +146,8 @@ public class SavedInspections : MonoBehaviour
             Debug.LogError(args.DatabaseError.Message);
             return;
         }
+        // The inspection is child "0" of the bus node, the one MainHandler writes back to.
+        if (args.Snapshot != null && args.Snapshot.Key != "0") return;
         if (args.Snapshot != null && args.Snapshot.ChildrenCount > 0)
         {
             foreach (var childSnapshot in args.Snapshot.Children)

@@ -7,6 +7,7 @@ using Firebase;
 using Firebase.Auth;
 using Firebase.Unity.Editor;
 using Firebase.Database;
+using Firebase.Extensions;
 using UnityEngine.SceneManagement;
 
 public class SignInHandler : MonoBehaviour
@@ -24,13 +25,15 @@ public class SignInHandler : MonoBehaviour
     Firebase.DependencyStatus dependencyStatus = Firebase.DependencyStatus.UnavailableOther;
 
     Dictionary<string, string> emailData = new Dictionary<string, string>();
+    DatabaseReference reference;
 
     public void Signin()
     {
         DebugLog(System.String.Format("Signing in as {0}...", Email.text));
+        if (auth == null) return;
 
         auth.SignInWithEmailAndPasswordAsync(Email.text, Password.text)
-          .ContinueWith(HandleSigninResult);
+          .ContinueWithOnMainThread(HandleSigninResult);
     }
 
     private void HandleSigninResult(Task<FirebaseUser> authTask)
@@ -85,11 +88,19 @@ public class SignInHandler : MonoBehaviour
         }
 
        
-        DatabaseReference reference =
+        reference =
           FirebaseDatabase.DefaultInstance.GetReference("Inspectors/");
 
         reference.ChildAdded += HandleChildAdded;
 
+    }
+
+    void OnDestroy()
+    {
+        if (auth == null) return;
+        auth.StateChanged -= AuthStateChanged;
+        auth.IdTokenChanged -= IdTokenChanged;
+        reference.ChildAdded -= HandleChildAdded;
     }
 
     void HandleChildAdded(object sender, ChildChangedEventArgs args)

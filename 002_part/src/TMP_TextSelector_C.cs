@@ -181,7 +181,7 @@ public class TMP_TextSelector_C : Singleton<TMP_TextSelector_C>, IPointerClickHa
 
                 var character = m_TextMeshPro.textInfo.characterInfo[charIndex].character.ToString();
 
-                if (vertexIndex != 0)
+                if (vertexIndex >= 0)
                 {
                     // Get a reference to the vertex color
                     Color32[] vertexColors = m_TextMeshPro.textInfo.meshInfo[meshIndex].colors32;
