@@ -249,11 +249,9 @@ public class MainHandler : Singleton<MainHandler>
 
     IEnumerator UploadSignature(string path, string filename)
     {
-        string file_name = string.Empty;
         FirebaseStorage storage = FirebaseStorage.DefaultInstance;
         StorageReference storage_ref = storage.GetReferenceFromUrl("gs://your-project-id.appspot.com");
-        file_name = filename;
-        StorageReference image_ref = storage_ref.Child(file_name);
+        StorageReference image_ref = storage_ref.Child(filename);
         var task = image_ref.PutFileAsync(path);
         yield return new WaitUntil(() => task.IsCompleted);
         if (task.IsFaulted)
@@ -669,15 +667,15 @@ public class MainHandler : Singleton<MainHandler>
         {
             if (inspectionData.ContainsKey(catergory + " " + questionNumber))
             {
-                inspectionData[catergory + " " + questionNumber] = x.name.ToString();
+                inspectionData[catergory + " " + questionNumber] = x.name;
                 inspectionData[catergory + " " + questionNumber + " Comments"] = Comments.text;
             }
             else
             {
-                inspectionData.Add(catergory + " " + questionNumber, x.name.ToString());
+                inspectionData.Add(catergory + " " + questionNumber, x.name);
                 inspectionData.Add(catergory + " " + questionNumber + " Comments", Comments.text);
             }
-            return x.name.ToString();
+            return x.name;
         }
         return null;
     }
@@ -706,7 +704,7 @@ public class MainHandler : Singleton<MainHandler>
         IEnumerable<Toggle> anyToggle = toggleGroup.ActiveToggles();
         foreach (Toggle x in anyToggle)
         {
-            return x.name.ToString();
+            return x.name;
         }
         return null;
     }
@@ -835,8 +833,7 @@ public class MainHandler : Singleton<MainHandler>
                 // That key is kept in saveKey so later saves address the same node.
                 DatabaseReference dbParentReference = FirebaseDatabase.DefaultInstance.GetReference("Inspectors/Inspector/" + clientID + "/Inspections/");
                 DatabaseReference pushRef = dbParentReference.Push();
-                string temp = pushRef.Key;
-                saveKey = temp;
+                saveKey = pushRef.Key;
                 DebugLog("Running Transaction...");
                 pushRef.RunTransaction(AddInspectionTransaction).ContinueWithOnMainThread(task =>
                 {
@@ -943,20 +940,20 @@ public class MainHandler : Singleton<MainHandler>
         // for every entry that shares it; the result is the same, only repeated.
         foreach (string s in QuestionsData.individualItemsQD)
         {
-            temp = s.Substring(0, s.IndexOf(":")).ToString();
+            temp = s.Substring(0, s.IndexOf(":"));
             bool hasBeenUsed = false;
             foreach (string x in QuestionsData.individualItemsQD)
             {
-                if (temp == x.Substring(0, x.IndexOf(":")).ToString())
+                if (temp == x.Substring(0, x.IndexOf(":")))
                 {
                     if (!hasBeenUsed)
                     {
-                        strings = x.Substring(x.IndexOf(":") + 1).ToString();
+                        strings = x.Substring(x.IndexOf(":") + 1);
                         hasBeenUsed = true;
                     }
                     else
                     {
-                        strings = strings + ", " + x.Substring(x.IndexOf(":") + 1).ToString();
+                        strings = strings + ", " + x.Substring(x.IndexOf(":") + 1);
                     }
                 }
             }
@@ -979,7 +976,7 @@ public class MainHandler : Singleton<MainHandler>
             bool ischecked = false;
             foreach (string s in QuestionsData.individualItemsQD)
             {
-                temp = s.Substring(0, s.IndexOf(":")).ToString();
+                temp = s.Substring(0, s.IndexOf(":"));
                 if (item == temp)
                 {
                     ischecked = true;
@@ -1154,7 +1151,7 @@ public class MainHandler : Singleton<MainHandler>
             if (itemProblems.ContainsKey(mainCat + " " + qNum + ":" + textSelector.item))
             {
                 temp = temp + ", " + itemLookUp(multiDropdown.value[i]);
-                itemProblems[mainCat + " " + qNum + ":" + textSelector.item] = (object)temp;
+                itemProblems[mainCat + " " + qNum + ":" + textSelector.item] = temp;
             }
             else
             {

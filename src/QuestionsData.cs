@@ -185,7 +185,7 @@ public class QuestionsData: Singleton<QuestionsData>
 		// changing the list while foreach continues would throw.
 		foreach ( var i in individualItemsQD)
 		{
-			if(((string)i) == ((string)thisItem))
+			if(i == thisItem)
 			{
 				individualItemsQD.RemoveAt(count);
 				break;

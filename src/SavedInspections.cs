@@ -91,13 +91,13 @@ public class SavedInspections : MonoBehaviour
         {
             foreach (var childSnapshot in args.Snapshot.Children)
             {
-                if (childSnapshot.Key.ToString() != "county" && childSnapshot.Key.ToString() != "state" && childSnapshot.Key.ToString() != "email" && childSnapshot.Key.ToString() != "firstName" && childSnapshot.Key.ToString() != "lastName" && childSnapshot.Key.ToString() != "inspectorNumber")
+                if (childSnapshot.Key != "county" && childSnapshot.Key != "state" && childSnapshot.Key != "email" && childSnapshot.Key != "firstName" && childSnapshot.Key != "lastName" && childSnapshot.Key != "inspectorNumber")
                 {
                     bool datafound = childSnapshot.Child("0/Signature").Exists;
                     if (datafound == false)
                     {
                         buses.Add("Bus No. " + childSnapshot.Child("0/BusNo").Value.ToString());
-                        dictBuses.Add(childSnapshot.Key.ToString(), childSnapshot.Child("0/BusNo").Value.ToString());
+                        dictBuses.Add(childSnapshot.Key, childSnapshot.Child("0/BusNo").Value.ToString());
 
                     }
                 }
@@ -152,10 +152,9 @@ public class SavedInspections : MonoBehaviour
         {
             foreach (var childSnapshot in args.Snapshot.Children)
             {
-                MainHandler.inspectionData.Add(childSnapshot.Key.ToString(), childSnapshot.Child("/").Value.ToString());
+                MainHandler.inspectionData.Add(childSnapshot.Key, childSnapshot.Child("/").Value.ToString());
 
-                string headingKey = childSnapshot.Key.ToString();
-                string questionKey = childSnapshot.Key.ToString();
+                string headingKey = childSnapshot.Key;
                 string response = childSnapshot.Child("/").Value.ToString();
                 if (headingKey.Contains("A_Inside_Bus 21") == true)
                 {
@@ -188,12 +187,12 @@ public class SavedInspections : MonoBehaviour
                         string[] individualItemChildren = response.Split(',');
                         foreach (var item in individualItemChildren)
                         {
-                            qData.saveIndividualItem(headingKey.Substring(0, headingKey.IndexOf(" ")), questionKey.Substring(headingKey.IndexOf(" ") + 1, 2).Trim(), item.ToString().Trim());
+                            qData.saveIndividualItem(headingKey.Substring(0, headingKey.IndexOf(" ")), headingKey.Substring(headingKey.IndexOf(" ") + 1, 2).Trim(), item.Trim());
                         }
                     }
                     else
                     {
-                        qData.saveIndividualItem(headingKey.Substring(0, headingKey.IndexOf(" ")), questionKey.Substring(headingKey.IndexOf(" ") + 1, 2).Trim(), response);
+                        qData.saveIndividualItem(headingKey.Substring(0, headingKey.IndexOf(" ")), headingKey.Substring(headingKey.IndexOf(" ") + 1, 2).Trim(), response);
                     }
 
                 }

@@ -115,9 +115,9 @@ public class SignInHandler : MonoBehaviour
 
             foreach (var childSnapshot in args.Snapshot.Children)
             {
-                DebugLog("key: " + childSnapshot.Key.ToString());
+                DebugLog("key: " + childSnapshot.Key);
                 DebugLog("email: " + childSnapshot.Child("0/email").Value.ToString());
-                emailData.Add(childSnapshot.Key.ToString(), childSnapshot.Child("0/email").Value.ToString());
+                emailData.Add(childSnapshot.Key, childSnapshot.Child("0/email").Value.ToString());
             }
 
         }

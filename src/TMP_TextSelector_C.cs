@@ -47,14 +47,14 @@ public class TMP_TextSelector_C : Singleton<TMP_TextSelector_C>, IPointerClickHa
             {
                 if (charToMatch == item.Substring(0, item.IndexOf(":")))
                 {
-                    string secondCharToMatch = item.Substring(item.IndexOf(":") + 1).ToString();
-                    if (recalled.Contains(secondCharToMatch.ToString()))
+                    string secondCharToMatch = item.Substring(item.IndexOf(":") + 1);
+                    if (recalled.Contains(secondCharToMatch))
                     {
                         for (int i = 0; i < textInfo.linkCount; i++)
                         {
                             TMP_LinkInfo linkInfo = textInfo.linkInfo[i];
 
-                            if (linkInfo.GetLinkText().ToString() == secondCharToMatch.ToString())
+                            if (linkInfo.GetLinkText() == secondCharToMatch)
                             {
                                 for (int j = 0; j < linkInfo.linkTextLength; j++)
                                 {
@@ -72,8 +72,7 @@ public class TMP_TextSelector_C : Singleton<TMP_TextSelector_C>, IPointerClickHa
                                     Color32[] vertexColors = m_TextMeshPro.textInfo.meshInfo[meshIndex].colors32;
 
                                     // Make a copy of the vertex color.
-                                    Color32 c = vertexColors[vertexIndex];
-                                    c = vertexColors[vertexIndex + 0].Tint(1f);
+                                    Color32 c = vertexColors[vertexIndex + 0].Tint(1f);
                                     c.r = 255;
                                     c.b = 0;
                                     c.g = 0;
@@ -131,8 +130,7 @@ public class TMP_TextSelector_C : Singleton<TMP_TextSelector_C>, IPointerClickHa
                     Color32[] vertexColors = m_TextMeshPro.textInfo.meshInfo[meshIndex].colors32;
 
                     // Make a copy of the vertex color.
-                    Color32 c = vertexColors[vertexIndex];
-                    c = vertexColors[vertexIndex + 0].Tint(1f);
+                    Color32 c = vertexColors[vertexIndex + 0].Tint(1f);
                     c.r = 255;
                     c.b = 255;
                     c.g = 255;
@@ -152,8 +150,8 @@ public class TMP_TextSelector_C : Singleton<TMP_TextSelector_C>, IPointerClickHa
                 // Tell TextMeshPro that the vertex colors have changed.
                 m_TextMeshPro.UpdateVertexData(TMP_VertexDataUpdateFlags.All);
                 individualItems.Remove(item);
-                qData.removeIndividualItem(mhandler.mainCat.ToString(), mhandler.qNum.ToString(), linkInfo.GetLinkText().ToString());
-                Debug.Log(linkInfo.GetLinkText().ToString());
+                qData.removeIndividualItem(mhandler.mainCat.ToString(), mhandler.qNum.ToString(), linkInfo.GetLinkText());
+                Debug.Log(linkInfo.GetLinkText());
                 linkIndex = -1;
                 break;
 
@@ -187,8 +185,7 @@ public class TMP_TextSelector_C : Singleton<TMP_TextSelector_C>, IPointerClickHa
                     Color32[] vertexColors = m_TextMeshPro.textInfo.meshInfo[meshIndex].colors32;
 
                     // Make a copy of the vertex color.
-                    Color32 c = vertexColors[vertexIndex];
-                    c = vertexColors[vertexIndex + 0].Tint(1f);
+                    Color32 c = vertexColors[vertexIndex + 0].Tint(1f);
 
                     if (c.r == 255 && c.b == 0 && c.g == 0)
                     {
@@ -224,15 +221,15 @@ public class TMP_TextSelector_C : Singleton<TMP_TextSelector_C>, IPointerClickHa
             m_TextMeshPro.UpdateVertexData(TMP_VertexDataUpdateFlags.All);
             if (redFlag)
             {
-                qData.saveIndividualItem(mhandler.mainCat.ToString(), mhandler.qNum.ToString(), linkInfo.GetLinkText().ToString());
+                qData.saveIndividualItem(mhandler.mainCat.ToString(), mhandler.qNum.ToString(), linkInfo.GetLinkText());
                 itemPopUp.SetActive(true);
-                item = linkInfo.GetLinkText().ToString() + ":";
+                item = linkInfo.GetLinkText() + ":";
                 multiDropdown.value = new List<int>();
-                TMP_itemText.text = "What's wrong with the " + linkInfo.GetLinkText().ToString() + "? \n \nSelect 1 or more items from the list below";
+                TMP_itemText.text = "What's wrong with the " + linkInfo.GetLinkText() + "? \n \nSelect 1 or more items from the list below";
             }
             else
             {
-                qData.removeIndividualItem(mhandler.mainCat.ToString(), mhandler.qNum.ToString(), linkInfo.GetLinkText().ToString());
+                qData.removeIndividualItem(mhandler.mainCat.ToString(), mhandler.qNum.ToString(), linkInfo.GetLinkText());
             }
 
 
