@@ -49,7 +49,7 @@ public class QuestionsHandler: MonoBehaviour
 		if (nextQuestion == "Key not found.")
 		{
 			// load main menu
-			MainMenu.LoadScene("BusAR-1-Menu");
+			MainMenu.LoadScene(MainMenu.MenuScene);
 			// Set isMainMenuVisible to true
 			MainMenu.isMainMenuVisible = true;
 			// Clear Question Text
