@@ -623,31 +623,31 @@ public class MainHandler : Singleton<MainHandler>
     /// "O" is OS and "NA" is NA. Renaming the toggles in the scene breaks both saving and
     /// restoring.
     /// </summary>
-    private bool GetInspectionData(string catergory, string questionNumber, ToggleGroup toggleGroup)
+    private bool GetInspectionData(string category, string questionNumber, ToggleGroup toggleGroup)
     {
-        if (inspectionData.ContainsKey(catergory + " " + questionNumber))
+        if (inspectionData.ContainsKey(category + " " + questionNumber))
         {
             ResetToggle(toggleGroup);
-            if (inspectionData[catergory + " " + questionNumber].ToString() == "/")
+            if (inspectionData[category + " " + questionNumber].ToString() == "/")
             {
                 tgOK.isOn = true;
             }
-            else if (inspectionData[catergory + " " + questionNumber].ToString() == "X")
+            else if (inspectionData[category + " " + questionNumber].ToString() == "X")
             {
                 tgNR.isOn = true;
             }
-            else if (inspectionData[catergory + " " + questionNumber].ToString() == "O")
+            else if (inspectionData[category + " " + questionNumber].ToString() == "O")
             {
                 tgOS.isOn = true;
             }
-            else if (inspectionData[catergory + " " + questionNumber].ToString() == "NA")
+            else if (inspectionData[category + " " + questionNumber].ToString() == "NA")
             {
                 tgNA.isOn = true;
             }
             // Assumes the " Comments" key exists whenever the answer key does. AddInspectionData
             // always writes both together; any other writer must do the same, or the indexer
             // throws KeyNotFoundException.
-            Comments.text = inspectionData[catergory + " " + questionNumber + " Comments"].ToString();
+            Comments.text = inspectionData[category + " " + questionNumber + " Comments"].ToString();
             return true;
         }
         else
@@ -660,20 +660,20 @@ public class MainHandler : Singleton<MainHandler>
     /// Only the first active toggle is used; a ToggleGroup normally allows at most one. Returns
     /// null and writes nothing when no toggle is on.
     /// </summary>
-    private string AddInspectionData(string catergory, string questionNumber, ToggleGroup toggleGroup)
+    private string AddInspectionData(string category, string questionNumber, ToggleGroup toggleGroup)
     {
         IEnumerable<Toggle> anyToggle = toggleGroup.ActiveToggles();
         foreach (Toggle x in anyToggle)
         {
-            if (inspectionData.ContainsKey(catergory + " " + questionNumber))
+            if (inspectionData.ContainsKey(category + " " + questionNumber))
             {
-                inspectionData[catergory + " " + questionNumber] = x.name;
-                inspectionData[catergory + " " + questionNumber + " Comments"] = Comments.text;
+                inspectionData[category + " " + questionNumber] = x.name;
+                inspectionData[category + " " + questionNumber + " Comments"] = Comments.text;
             }
             else
             {
-                inspectionData.Add(catergory + " " + questionNumber, x.name);
-                inspectionData.Add(catergory + " " + questionNumber + " Comments", Comments.text);
+                inspectionData.Add(category + " " + questionNumber, x.name);
+                inspectionData.Add(category + " " + questionNumber + " Comments", Comments.text);
             }
             return x.name;
         }
@@ -714,11 +714,11 @@ public class MainHandler : Singleton<MainHandler>
     #region Button Functions
     public void SelectBus()
     {
-        int hasError = 0;
+        int errorCount = 0;
         if (BusNumber.text == string.Empty)
         {
             BusError.SetActive(true);
-            hasError += 1;
+            errorCount += 1;
         }
         else
         {
@@ -727,7 +727,7 @@ public class MainHandler : Singleton<MainHandler>
         if (Mileage.text == string.Empty)
         {
             MileageError.SetActive(true);
-            hasError += 1;
+            errorCount += 1;
         }
         else
         {
@@ -736,7 +736,7 @@ public class MainHandler : Singleton<MainHandler>
         if (RONumber.text == string.Empty)
         {
             ROError.SetActive(true);
-            hasError += 1;
+            errorCount += 1;
         }
         else
         {
@@ -745,7 +745,7 @@ public class MainHandler : Singleton<MainHandler>
         if (ChassisBody.text == string.Empty)
         {
             ChassisError.SetActive(true);
-            hasError += 1;
+            errorCount += 1;
         }
         else
         {
@@ -754,7 +754,7 @@ public class MainHandler : Singleton<MainHandler>
         if (Body.text == string.Empty)
         {
             BodyError.SetActive(true);
-            hasError += 1;
+            errorCount += 1;
         }
         else
         {
@@ -763,7 +763,7 @@ public class MainHandler : Singleton<MainHandler>
         if (Capacity.text == string.Empty)
         {
             CapacityError.SetActive(true);
-            hasError += 1;
+            errorCount += 1;
         }
         else
         {
@@ -772,7 +772,7 @@ public class MainHandler : Singleton<MainHandler>
         if (ModelYear.text == string.Empty)
         {
             ModelYearError.SetActive(true);
-            hasError += 1;
+            errorCount += 1;
         }
         else
         {
@@ -781,7 +781,7 @@ public class MainHandler : Singleton<MainHandler>
         if (ShopLocation.text == string.Empty)
         {
             ShopError.SetActive(true);
-            hasError += 1;
+            errorCount += 1;
         }
         else
         {
@@ -790,13 +790,13 @@ public class MainHandler : Singleton<MainHandler>
         if (TagNumber.text == string.Empty)
         {
             TagError.SetActive(true);
-            hasError += 1;
+            errorCount += 1;
         }
         else
         {
             TagError.SetActive(false);
         }
-        if (hasError == 0)
+        if (errorCount == 0)
         {
             TopNav.SetActive(true);
             InfoBar.SetActive(true);
@@ -933,7 +933,7 @@ public class MainHandler : Singleton<MainHandler>
 
     private void saveData()
     {
-        string strings = string.Empty;
+        string joinedItems = string.Empty;
         string temp = string.Empty;
         // Rebuilds each "<key>:<item>" selection from QuestionsData.individualItemsQD into one
         // comma-joined string per key. This is a quadratic scan, so each key is recomputed once
@@ -948,12 +948,12 @@ public class MainHandler : Singleton<MainHandler>
                 {
                     if (!hasBeenUsed)
                     {
-                        strings = x.Substring(x.IndexOf(":") + 1);
+                        joinedItems = x.Substring(x.IndexOf(":") + 1);
                         hasBeenUsed = true;
                     }
                     else
                     {
-                        strings = strings + ", " + x.Substring(x.IndexOf(":") + 1);
+                        joinedItems = joinedItems + ", " + x.Substring(x.IndexOf(":") + 1);
                     }
                 }
             }
@@ -961,11 +961,11 @@ public class MainHandler : Singleton<MainHandler>
             // only when there is something to store.
             if (inspectionData.ContainsKey(temp))
             {
-                inspectionData[temp] = strings;
+                inspectionData[temp] = joinedItems;
             }
-            else if (strings != string.Empty)
+            else if (joinedItems != string.Empty)
             {
-                inspectionData.Add(temp, strings);
+                inspectionData.Add(temp, joinedItems);
             }
         }
         // The keys are copied first because the loop assigns into inspectionData, and modifying a
@@ -1000,8 +1000,8 @@ public class MainHandler : Singleton<MainHandler>
         // and the result is split on ':'. Example: "[A_Inside_Bus 3:Seat:, Torn]" becomes
         // "A_Inside_Bus 3", "Seat" and ", Torn". After the leading comma is dropped and trimmed,
         // this becomes the entry "Seat: Torn".
-        Dictionary<string, string> dicArray = new Dictionary<string, string>();
-        dicArray.Clear();
+        Dictionary<string, string> problemsByQuestion = new Dictionary<string, string>();
+        problemsByQuestion.Clear();
         foreach (KeyValuePair<string, object> d in itemProblems)
         {
             string s = d.ToString();
@@ -1012,26 +1012,26 @@ public class MainHandler : Singleton<MainHandler>
             // The indexing assumes each entry has at least two colons, which the key layout "cat
             // qnum:item" plus the ':' inside the pair text provides. A value or item containing an
             // extra ':' shifts the fields.
-            string value = keyValuesTemp[1];
-            string value2 = keyValuesTemp[2];
-            value2 = value2.Remove(0, value2.IndexOf(",") + 1);
-            value2 = value2.Trim();
-            value2 = value2.Replace(" , ", string.Empty);
+            string item = keyValuesTemp[1];
+            string problems = keyValuesTemp[2];
+            problems = problems.Remove(0, problems.IndexOf(",") + 1);
+            problems = problems.Trim();
+            problems = problems.Replace(" , ", string.Empty);
             // Several items under the same question are joined with " / ". For example, "Seat:
             // Torn / Window: Cracked" is stored under "A_Inside_Bus 3: Item Problems".
-            if (dicArray.ContainsKey(key))
+            if (problemsByQuestion.ContainsKey(key))
             {
-                if (value2 != string.Empty)
+                if (problems != string.Empty)
                 {
-                    string curVal = dicArray[key];
-                    dicArray[key] = curVal + " / " + value + ": " + value2;
+                    string curVal = problemsByQuestion[key];
+                    problemsByQuestion[key] = curVal + " / " + item + ": " + problems;
                 }
             }
             else
             {
-                if (value2 != string.Empty)
+                if (problems != string.Empty)
                 {
-                    dicArray.Add(key, value + ": " + value2);
+                    problemsByQuestion.Add(key, item + ": " + problems);
                 }
                 else if (inspectionData.ContainsKey(key + ": Item Problems"))
                 {
@@ -1039,7 +1039,7 @@ public class MainHandler : Singleton<MainHandler>
                 }
             }
         }
-        foreach (KeyValuePair<string, string> dic in dicArray)
+        foreach (KeyValuePair<string, string> dic in problemsByQuestion)
         {
             if (inspectionData.ContainsKey(dic.Key + ": Item Problems"))
             {

@@ -119,10 +119,10 @@ public class SavedInspections : MonoBehaviour
         SavedInspections.savedUnderGreen = false;
 
         int index = savedInspectionsDD.value;
-        string truncBusNo = savedInspectionsDD.options[index].text;
+        string busOption = savedInspectionsDD.options[index].text;
         foreach (KeyValuePair<string, string> entry in dictBuses)
         {
-            string busNo = truncBusNo.Substring(8, truncBusNo.Length - 8);
+            string busNo = busOption.Substring(8, busOption.Length - 8);
             if (entry.Value == busNo)
             {
                 busKey = entry.Key;

@@ -42,19 +42,19 @@ public class TMP_TextSelector_C : Singleton<TMP_TextSelector_C>, IPointerClickHa
 
         if (recalled != "Key not found.")
         {
-            string charToMatch = recalled.Substring(0, recalled.IndexOf(":"));
+            string questionKey = recalled.Substring(0, recalled.IndexOf(":"));
             foreach (string item in QuestionsData.individualItemsQD)
             {
-                if (charToMatch == item.Substring(0, item.IndexOf(":")))
+                if (questionKey == item.Substring(0, item.IndexOf(":")))
                 {
-                    string secondCharToMatch = item.Substring(item.IndexOf(":") + 1);
-                    if (recalled.Contains(secondCharToMatch))
+                    string markedItem = item.Substring(item.IndexOf(":") + 1);
+                    if (recalled.Contains(markedItem))
                     {
                         for (int i = 0; i < textInfo.linkCount; i++)
                         {
                             TMP_LinkInfo linkInfo = textInfo.linkInfo[i];
 
-                            if (linkInfo.GetLinkText() == secondCharToMatch)
+                            if (linkInfo.GetLinkText() == markedItem)
                             {
                                 for (int j = 0; j < linkInfo.linkTextLength; j++)
                                 {
