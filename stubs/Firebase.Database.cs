@@ -19,18 +19,18 @@ namespace Firebase.Database
 
         public DatabaseReference GetReference(string path) { return new DatabaseReference(path); }
 
-        static string File_ { get { return Path.Combine(LocalData.Folder, "database.json"); } }
+        static string DatabaseFile { get { return Path.Combine(LocalData.Folder, "database.json"); } }
 
         internal static JsonObject Load()
         {
-            string file = File.Exists(File_) ? File_ : LocalData.Shipped("database-seed.json");
+            string file = File.Exists(DatabaseFile) ? DatabaseFile : LocalData.Shipped("database-seed.json");
             return JsonNode.Parse(File.ReadAllText(file)).AsObject();
         }
 
         internal static void Save(JsonObject root)
         {
             Directory.CreateDirectory(LocalData.Folder);
-            File.WriteAllText(File_, root.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
+            File.WriteAllText(DatabaseFile, root.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
         }
 
         /// <summary>A stored value as the SDK hands it out: a leaf, a list for keys "0", "1", ..., or a dictionary.</summary>
